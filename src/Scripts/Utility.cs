@@ -53,7 +53,7 @@ public static class Utility
 	{
 		string timeString = string.Empty;
 
-		if(time <= 60.0f)
+		if(time < 60.0f)
 		{
 			timeString = GetSeconde(time) + ":" + GetDecimal(time);
 		}
