@@ -150,9 +150,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Behaviour : Component { }
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		public void StartCoroutine (IEnumerator routine)
 		{
@@ -222,8 +220,8 @@ namespace UnityEngine
 		public static int touchCount;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerCenter }
+	public enum ScaleMode { StretchToFill, ScaleToFit }
 	public enum ForceMode { Impulse }
 
 	public class GUIStyleState { public Color textColor; }
@@ -319,12 +317,6 @@ namespace UnityEngine
 		public static void SetInt (string key, int value) { Set(key, value); }
 		public static void SetFloat (string key, float value) { Set(key, value); }
 		public static void SetString (string key, string value) { Set(key, value); }
-
-		public static void DeleteAll ()
-		{
-			prefs.Clear();
-			File.Delete(file);
-		}
 	}
 
 	public static class Resources
@@ -395,7 +387,6 @@ namespace UnityEngine
 
 		public void Play () { isPlaying = true; lastPlayed = clip?.name; }
 		public void Pause () { isPlaying = false; }
-		public void Stop () { isPlaying = false; }
 		public void PlayOneShot (AudioClip oneShot) { lastPlayed = oneShot?.name; }
 	}
 
