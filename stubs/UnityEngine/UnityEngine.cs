@@ -224,7 +224,7 @@ namespace UnityEngine
 	public enum ScaleMode { StretchToFill, ScaleToFit }
 	public enum ForceMode { Impulse }
 
-	public class GUIStyleState { public Color textColor; }
+	public class GUIStyleState { public Color textColor = Color.black; }
 
 	public class GUIStyle
 	{
