@@ -123,7 +123,7 @@ public class JobTests : GameTest
 		Do("press PLAY", "press PLAY", "land", "wait 2", "finish");
 		Assert.Equal(1, PlayerPrefs.GetInt("VerttotalFinish"));
 		Assert.InRange(PlayerPrefs.GetFloat("VerttotalTime"), 2f, 2.2f);
-		Assert.Contains("OK", Do("press OK"));
+		Assert.DoesNotContain("High Scores", Do("press OK"));
 		Assert.Contains("High Scores", Do("type Ana", "press OK"));
 		Assert.Equal("Ana", PlayerPrefs.GetString("1Name"));
 		Assert.StartsWith("Ana\tVert\t2.", Get("highscores"));
