@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -14,6 +15,7 @@ public abstract class GameTest : IDisposable
 {
 	protected HighScoreServer server;
 	protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+	private readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	protected GameTest ()
 	{
@@ -62,6 +64,7 @@ public abstract class GameTest : IDisposable
 	public void Dispose ()
 	{
 		server?.Stop();
+		CultureInfo.CurrentCulture = culture;
 		File.Delete(prefsFile);
 	}
 }

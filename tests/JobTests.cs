@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -31,12 +32,14 @@ public class JobTests : GameTest
 	public void MainMenuOpensEachScreenAndBackReturns ()
 	{
 		Menu();
-		Assert.True(BannerView.requested > 0);
+		int banners = BannerView.requested;
+		Assert.True(banners > 0);
 		foreach (var (button, screen) in new[] { ("How to play", "how to play"), ("HIGH SCORES", "High Scores"), ("STATS", "Stats"), ("Sound", "SOUND"), ("CREDIT", "Credit"), ("PLAY", "Choose your color:") })
 		{
 			Assert.Contains("\n  " + screen + "  @", Do("press " + button));
 			Assert.Contains("QUIT", Do("press BACK"));
 		}
+		Assert.Equal(banners, BannerView.requested);
 		Assert.Contains("the game quits", Do("press QUIT"));
 		Assert.True(Host.quit);
 	}
@@ -120,6 +123,7 @@ public class JobTests : GameTest
 	public void EndOfRunKeepsTheTimeLocallyAndOnline ()
 	{
 		Menu();
+		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
 		Do("press PLAY", "press PLAY", "land", "wait 2", "finish");
 		Assert.Equal(1, PlayerPrefs.GetInt("VerttotalFinish"));
 		Assert.InRange(PlayerPrefs.GetFloat("VerttotalTime"), 2f, 2.2f);
@@ -147,6 +151,7 @@ public class JobTests : GameTest
 		server.Stop();
 		server = null;
 		PlayerPrefs.SetString("LoadMenu", "MainMenu");
+		PlayerPrefs.SetString("rawDataScore", "P1\tRouge\t21\n\n");
 		Start(false);
 		Assert.Contains("No Connection Found", Do("wait 1", "press HIGH SCORES", "press World"));
 	}
@@ -156,21 +161,23 @@ public class JobTests : GameTest
 	{
 		Menu();
 		PostScore("Ana", "Jaune", 30);
-		PostScore("Bo", "Noir", 20);
+		PostScore("Bo", "Noir", 20.5f);
 		PlayerPrefs.SetInt("RougetotalFinish", 2);
 		PlayerPrefs.SetFloat("RougetotalTime", 60);
 		PlayerPrefs.SetInt("RougetotalTry", 4);
 		string local = Do("press STATS");
 		Assert.Contains("Average time: 30:00", local);
 		Assert.Contains("Success Rate: 50.0%", local);
+		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
 		string world = Do("press World");
 		Assert.Contains("Completed runs: 2", world);
-		Assert.Contains("Best time: 20:00", world);
-		Assert.Contains("Average time: 25:00", world);
-		string list = Do("press Best time: 20:00");
+		Assert.Contains("Best time: 20:50", world);
+		Assert.Contains("Average time: 25:25", world);
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		string list = Do("press Best time: 20:50");
 		Assert.True(list.IndexOf("[Noir]") < list.IndexOf("[Jaune]"));
 		Assert.DoesNotContain("[blacksquare]", list);
-		Assert.Contains("[blacksquare]  @ 0.92 0.30", list = Do("press Average time: 25:00"));
+		Assert.Contains("[blacksquare]  @ 0.92 0.30", list = Do("press Average time: 25:25"));
 		Assert.Contains("[blacksquare]  @ 0.92 0.34", Do("click 0.92 0.85"));
 	}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class HSController : MonoBehaviour {
 	public static string url = "http://localhost:8080/";
@@ -18,8 +19,8 @@ public class HSController : MonoBehaviour {
 	}
 
 	private IEnumerator PostScoreOnline (string name, string color, float time) {
-		string hash = Utility.Md5Sum(name + color + time + secretKey);
-		WWW post = new WWW(url + "addscore?name=" + WWW.EscapeURL(name) + "&color=" + color + "&time=" + time + "&hash=" + hash);
+		string hash = Utility.Md5Sum(name + color + time.ToString(CultureInfo.InvariantCulture) + secretKey);
+		WWW post = new WWW(url + "addscore?name=" + WWW.EscapeURL(name) + "&color=" + color + "&time=" + time.ToString(CultureInfo.InvariantCulture) + "&hash=" + hash);
 		yield return post;
 	}
 

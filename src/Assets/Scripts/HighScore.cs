@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class HighScore : MonoBehaviour {
 	private AGUITextElement title;
@@ -174,7 +175,7 @@ public class HighScore : MonoBehaviour {
 			GUI.Label(new Rect(0.2f * Screen.width, positionrow * Screen.height, 0.0f * Screen.width, 0.0f * Screen.height), worldHighscorePlayerName[rank], name.style);
 
 			// time
-			GUI.Label(new Rect(0.98f * Screen.width, positionrow * Screen.height, 0.0f * Screen.width, 0.0f * Screen.height), Utility.MakeNiceTimeString(float.Parse(worldHighscorePlayerScore[rank])), time.style);
+			GUI.Label(new Rect(0.98f * Screen.width, positionrow * Screen.height, 0.0f * Screen.width, 0.0f * Screen.height), Utility.MakeNiceTimeString(float.Parse(worldHighscorePlayerScore[rank], CultureInfo.InvariantCulture)), time.style);
 
 			// update position
 			positionrow += rowhight;
@@ -211,7 +212,7 @@ public class HighScore : MonoBehaviour {
 
 		// parse
 		int j = 0;
-		for (int i = 0; i < data.Length - 1; i += 3) {
+		for (int i = 0; i < data.Length - 2; i += 3) {
 			worldHighscorePlayerName [j] = data [i];
 			worldHighscorePlayerColor [j] = data [i + 1];
 			worldHighscorePlayerScore [j] = data [i + 2];
@@ -220,7 +221,7 @@ public class HighScore : MonoBehaviour {
 
 		// save in fastest
 		if (worldHighscorePlayerScore.Length >= 100) {
-			PlayerPrefs.SetFloat ("Babel100Best", float.Parse (worldHighscorePlayerScore [99]));
+			PlayerPrefs.SetFloat ("Babel100Best", float.Parse (worldHighscorePlayerScore [99], CultureInfo.InvariantCulture));
 		}
 
 		// all done

@@ -6,6 +6,7 @@ public class MainMenu : MonoBehaviour {
 	private AGUITextElement play;
 	private AGUITextElement options;
 	private Connection connection;
+	private static BannerView bannerView;
 
 	void Start () {
 		if (GameObject.Find ("ConnectionObject") == false) {
@@ -19,9 +20,12 @@ public class MainMenu : MonoBehaviour {
 		play = new AGUITextElement(0.25f, 0.42f, 0.5f, 0.1f, 6, TextAnchor.MiddleCenter);
 		options = new AGUITextElement(0.2f, 0.6f,10, TextAnchor.MiddleCenter);
 
-		BannerView bannerView = new BannerView("ca-app-pub-0000000000000000/0000000000", AdSize.SmartBanner, AdPosition.Top);
-		AdRequest request = new AdRequest.Builder().Build();
-		bannerView.LoadAd(request);
+		// one banner for the whole game, not a new one each time the menu opens
+		if (bannerView == null) {
+			bannerView = new BannerView("ca-app-pub-0000000000000000/0000000000", AdSize.SmartBanner, AdPosition.Top);
+			AdRequest request = new AdRequest.Builder().Build();
+			bannerView.LoadAd(request);
+		}
 	}
 
 	// Update called every frame

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class StatsObject
 {
@@ -347,15 +348,15 @@ public class StatsObject
 				if(dataByRows[i] == string.Empty) dataByRows[i] = "0";
 			}
 			
-			worldBestTime[0] = float.Parse(dataByRows[0]); //overall best
+			worldBestTime[0] = float.Parse(dataByRows[0], CultureInfo.InvariantCulture); //overall best
 			for(int i = 0; i < 6; i++)
 			{
-				worldBestTime[i] = float.Parse(dataByRows[i]);
-				worldTotalTime[i] = float.Parse(dataByRows[i+6+1]);
+				worldBestTime[i] = float.Parse(dataByRows[i], CultureInfo.InvariantCulture);
+				worldTotalTime[i] = float.Parse(dataByRows[i+6+1], CultureInfo.InvariantCulture);
 				worldTotalFinish[i] = int.Parse(dataByRows[i+12+1]);
 				worldTotalTry[i] = int.Parse(dataByRows[i+18+1]);
 			}
-			worldBestTime[6] = float.Parse(dataByRows[6]);
+			worldBestTime[6] = float.Parse(dataByRows[6], CultureInfo.InvariantCulture);
 		}
 	}
 
