@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -296,7 +297,7 @@ namespace UnityEngine
 				prefs.Clear();
 				if (File.Exists(file))
 					foreach (var p in JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(file)))
-						prefs[p.Key] = p.Value[0] == "I" ? int.Parse(p.Value[1]) : p.Value[0] == "F" ? float.Parse(p.Value[1]) : (object)p.Value[1];
+						prefs[p.Key] = p.Value[0] == "I" ? int.Parse(p.Value[1]) : p.Value[0] == "F" ? float.Parse(p.Value[1], CultureInfo.InvariantCulture) : (object)p.Value[1];
 			}
 		}
 
@@ -307,7 +308,7 @@ namespace UnityEngine
 		private static void Set (string key, object value)
 		{
 			prefs[key] = value;
-			File.WriteAllText(file, JsonSerializer.Serialize(prefs.ToDictionary(p => p.Key, p => new[] { p.Value is int ? "I" : p.Value is float ? "F" : "S", p.Value.ToString() })));
+			File.WriteAllText(file, JsonSerializer.Serialize(prefs.ToDictionary(p => p.Key, p => new[] { p.Value is int ? "I" : p.Value is float ? "F" : "S", Convert.ToString(p.Value, CultureInfo.InvariantCulture) })));
 		}
 
 		public static bool HasKey (string key) { return prefs.ContainsKey(key); }
