@@ -265,7 +265,7 @@ public class Stats : MonoBehaviour {
 				{
 					if (0.6f - (mousePosition - 0.1f) < scrollbarPosition)
 					{
-						scrollbarPosition = scrollbarPosition = 0.6f - (mousePosition - 0.1f);
+						scrollbarPosition = 0.6f - (mousePosition - 0.1f);
 					}
 					if (0.6f - (mousePosition - 0.1f) > scrollbarPosition + scrollbarLenght)
 					{
