@@ -111,7 +111,7 @@ public class StatsObject
 
 		if(totalTry == 0) return 0.0f;
 
-		return ((float)totalFinished)/((float)totalTry);
+		return (float)totalFinished/totalTry;
 	}
 
 	public float GetBestTimeOfColor(int color)
@@ -292,7 +292,7 @@ public class StatsObject
 			{
 				averageTimes[colorChecked] = PlayerPrefs.GetFloat(Utility.GetColorFromNumber(colorChecked+1) + "totalTime")/PlayerPrefs.GetInt(Utility.GetColorFromNumber(colorChecked+1) + "totalFinish");
 				completedRuns[colorChecked] = PlayerPrefs.GetInt(Utility.GetColorFromNumber(colorChecked+1) + "totalFinish");
-				successRates[colorChecked] = ((float)PlayerPrefs.GetInt(Utility.GetColorFromNumber(colorChecked+1) + "totalFinish"))/((float)PlayerPrefs.GetInt(Utility.GetColorFromNumber(colorChecked+1) + "totalTry"));
+				successRates[colorChecked] = (float)PlayerPrefs.GetInt(Utility.GetColorFromNumber(colorChecked+1) + "totalFinish")/PlayerPrefs.GetInt(Utility.GetColorFromNumber(colorChecked+1) + "totalTry");
 			}
 			else
 			{
@@ -328,7 +328,7 @@ public class StatsObject
 			}
 			else
 			{
-				successRates[colorChecked] = ((float)worldTotalFinish[colorChecked])/((float)worldTotalTry[colorChecked]);
+				successRates[colorChecked] = (float)worldTotalFinish[colorChecked]/worldTotalTry[colorChecked];
 			}
 		}
 	}
