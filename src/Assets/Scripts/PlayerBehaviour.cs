@@ -16,7 +16,7 @@ public class PlayerBehaviour : MonoBehaviour {
     
 
     private InGameSound soundManager;
-	private BabelCamera game;
+	private BabelCamera babelCamera;
 
 	private float frontier = 700f;
             
@@ -56,7 +56,7 @@ public class PlayerBehaviour : MonoBehaviour {
 
 		animator = GameObject.Find ("SpriteGO").GetComponent<Animator> ();
 		soundManager = GameObject.Find ("Camera").GetComponent<InGameSound> ();
-		game = GameObject.Find ("Camera").GetComponent<BabelCamera> ();
+		babelCamera = GameObject.Find ("Camera").GetComponent<BabelCamera> ();
 
 		animator.Play (playerCouleur+"_Tombe");
 		
