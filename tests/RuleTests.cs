@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules beneath the jobs: stats, times, the world list, the top ten, jumps, posting.
+// The game's rules: stats, times, the world list, the top ten, jumps, posting.
 public class RuleTests : GameTest
 {
 	// overall best; best, total time, finished runs and tries of Blanc, Jaune, Rouge, Brun, Noir, Vert

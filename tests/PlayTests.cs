@@ -4,8 +4,8 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-// One test a job, each run from the example host's commands.
-public class JobTests : GameTest
+// Plays each part of the game through the example host's commands.
+public class PlayTests : GameTest
 {
 	[Fact]
 	public void StartShowsTheLogoThenChecksTheConnectionThenTheMenu ()
